@@ -784,11 +784,11 @@ namespace Rain.Tencent
             if (property == null || property.Instance == null)
             { 
                 property = new TencentRTCScreenCaptureProperty(
-                    highlightWindow: true, 
-                    enableHighPerformance: true, 
-                    enableRoundedCorner: true,
-                    captureMouseCursorFlag: 9223974, 
-                    highlightBorderColor: 0
+                    enableCaptureMouse: true, 
+                    enableHighLight: true, 
+                    enableHighPerformance: true,
+                    highLightColor: 9223974, 
+                    highLightWidth: 0
                 );
             }
             // Copied out of the wrapper so it can go by ref to the SDK.
