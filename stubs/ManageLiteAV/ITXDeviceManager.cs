@@ -32,9 +32,12 @@ namespace ManageLiteAV
         readonly Dictionary<TRTCDeviceType, string> _currentDevices = new Dictionary<TRTCDeviceType, string>();
         readonly Dictionary<TRTCDeviceType, uint> _volumes = new Dictionary<TRTCDeviceType, uint>();
 
-        public IntPtr? cameraTestHwnd { get; private set; }
-        public uint? micTestInterval { get; private set; }
-        public string speakerTestFile { get; private set; }
+        /// <summary>
+        /// What the device tests run with, on the machine's devices; null while none runs.
+        /// </summary>
+        public static IntPtr? cameraTestHwnd { get; private set; }
+        public static uint? micTestInterval { get; private set; }
+        public static string speakerTestFile { get; private set; }
 
         /// <summary>
         /// Stops any device test still running.
@@ -92,32 +95,32 @@ namespace ManageLiteAV
         }
         public int startCameraDeviceTest(IntPtr rendHwnd)
         {
-            this.cameraTestHwnd = rendHwnd;
+            cameraTestHwnd = rendHwnd;
             return 0;
         }
         public int stopCameraDeviceTest()
         {
-            this.cameraTestHwnd = null;
+            cameraTestHwnd = null;
             return 0;
         }
         public int startMicDeviceTest(uint interval)
         {
-            this.micTestInterval = interval;
+            micTestInterval = interval;
             return 0;
         }
         public int stopMicDeviceTest()
         {
-            this.micTestInterval = null;
+            micTestInterval = null;
             return 0;
         }
         public int startSpeakerDeviceTest(string testAudioFilePath)
         {
-            this.speakerTestFile = testAudioFilePath;
+            speakerTestFile = testAudioFilePath;
             return 0;
         }
         public int stopSpeakerDeviceTest()
         {
-            this.speakerTestFile = null;
+            speakerTestFile = null;
             return 0;
         }
 
