@@ -32,17 +32,18 @@ namespace Rain.Tencent.Tests
         [Fact]
         public void EnterAndLeaveRoom()
         {
-            var results = new List<int>();
-            this.Callback.OnEnterRoom += result => results.Add(result);
-            this.Callback.OnExitRoom += reason => results.Add(-100 - reason);
+            int entered = 0;
+            int? exited = null;
+            this.Callback.OnEnterRoom += result => entered = result;
+            this.Callback.OnExitRoom += reason => exited = reason;
             var @params = new TencentRTCParams() { SDKAppId = 1400000001, UserId = "alice", UserSig = "sig", RoomId = 42 };
 
             this.Cloud.EnterRoom(ref @params, 1);
             Assert.Equal((42u, "alice"), (this.Sdk.roomParams.roomId, this.Sdk.roomParams.userId));
             Assert.Equal((TRTCAppScene)1, this.Sdk.appScene);
+            Assert.True(entered > 0);
             this.Cloud.ExitRoom();
-            Assert.True(results[0] > 0);
-            Assert.Equal(-100, results[1]);
+            Assert.Equal(0, exited);
 
             TencentRTCParams none = null;
             Assert.Throws<ArgumentNullException>(() => this.Cloud.EnterRoom(ref none, 1));
