@@ -220,7 +220,8 @@ namespace Rain.Tencent
         /// </summary>
         public void onNetworkQuality(TRTCQualityInfo localQuality, TRTCQualityInfo[] remoteQuality, uint remoteQualityCount) 
         {
-            if (OnNetworkQuality != null)
+            var onNetworkQuality = OnNetworkQuality;
+            if (onNetworkQuality != null)
             {
                 var local = new TencentRTCQualityInfo(localQuality);
                 // The array is sized from the count rather than remoteQuality.Length, so the SDK
@@ -231,9 +232,7 @@ namespace Rain.Tencent
                 {
                     remote[i] = new TencentRTCQualityInfo(remoteQuality[i]);
                 }
-                // Calling the field directly after the null check is not atomic, so an unsubscribe
-                // between the check and the call could see null.
-                OnNetworkQuality(local, remote, remoteQualityCount);
+                onNetworkQuality(local, remote, remoteQualityCount);
             }
         }
         public void onPlayBGMBegin(TXLiteAVError errCode)
@@ -374,15 +373,15 @@ namespace Rain.Tencent
         /// </summary>
         public void onUserVoiceVolume(TRTCVolumeInfo[] userVolumes, uint userVolumesCount, uint totalVolume)
         {
-            if (OnUserVoiceVolume != null)
+            var onUserVoiceVolume = OnUserVoiceVolume;
+            if (onUserVoiceVolume != null)
             {
                 var volume = new TencentRTCVolumeInfo[userVolumesCount];
                 for(var i = 0; i < userVolumesCount; i++)
                 {
                     volume[i] = new TencentRTCVolumeInfo(userVolumes[i]);
                 }
-                // Shares the same check-then-call race as OnNetworkQuality.
-                OnUserVoiceVolume(volume, userVolumesCount, totalVolume);
+                onUserVoiceVolume(volume, userVolumesCount, totalVolume);
             }
         }
         /// <summary>
