@@ -210,32 +210,32 @@ namespace Rain.Tencent
         }
         public uint Width
         {
-            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.width : (uint)0; }
+            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.width : 0; }
         }
         public uint Height
         {
-            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.height : (uint)0; }
+            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.height : 0; }
         }
         public uint FrameRate
         {
-            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.frameRate : (uint)0; }
+            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.frameRate : 0; }
         }
         public uint VideoBitrate
         {
-            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.videoBitrate : (uint)0; }
+            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.videoBitrate : 0; }
         }
         public uint AudioSampleRate
         {
-            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.audioSampleRate : (uint)0; }
+            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.audioSampleRate : 0; }
         }
         public uint AudioBitrate
         {
-            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.audioBitrate : (uint)0; }
+            get { return (_trtcLocalStatistics != null) ? _trtcLocalStatistics.audioBitrate : 0; }
         }
         public int StreamType
         {
             // The stream type enum is exposed as its raw int; 0 after Dispose.
-            get { return (_trtcLocalStatistics != null) ? (int)_trtcLocalStatistics.streamType : (int)0; }
+            get { return (_trtcLocalStatistics != null) ? (int)_trtcLocalStatistics.streamType : 0; }
         }
     }
 
@@ -337,7 +337,7 @@ namespace Rain.Tencent
         }
         public int StreamType
         {
-            get { return (_trtcMixUser != null) ? (int)_trtcMixUser.streamType : (int)0; }
+            get { return (_trtcMixUser != null) ? (int)_trtcMixUser.streamType : 0; }
             // Any int is cast to the enum without validation.
             set { if (_trtcMixUser != null) _trtcMixUser.streamType = (TRTCVideoStreamType)value; }
         }
@@ -359,10 +359,10 @@ namespace Rain.Tencent
         public TencentRTCParams()
         {
             this._trtcParams = new TRTCParams();
-            _trtcParams.sdkAppId = (uint)0;
+            _trtcParams.sdkAppId = 0;
             _trtcParams.userId = null;
             _trtcParams.userSig = null;
-            _trtcParams.roomId = (uint)0;
+            _trtcParams.roomId = 0;
             _trtcParams.role = TRTCRoleType.TRTCRoleAnchor;
             _trtcParams.streamId = null;
             _trtcParams.userDefineRecordId = null;
@@ -444,7 +444,7 @@ namespace Rain.Tencent
         }
         public int Quality
         {
-            get { return (_trtcQualityInfo != null) ? (int)_trtcQualityInfo.quality : (int)0; }
+            get { return (_trtcQualityInfo != null) ? (int)_trtcQualityInfo.quality : 0; }
         }
     }
 
@@ -470,35 +470,35 @@ namespace Rain.Tencent
         }
         public uint FinalLoss
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.finalLoss : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.finalLoss : 0; }
         }
         public uint Width
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.width : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.width : 0; }
         }
         public uint Height
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.height : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.height : 0; }
         }
         public uint FrameRate
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.frameRate : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.frameRate : 0; }
         }
         public uint VideoBitrate
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.videoBitrate : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.videoBitrate : 0; }
         }
         public uint AudioSampleRate
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.audioSampleRate : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.audioSampleRate : 0; }
         }
         public uint AudioBitrate
         {
-            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.audioBitrate : (uint)0; }
+            get { return (_trtcRemoteStatistics != null) ? _trtcRemoteStatistics.audioBitrate : 0; }
         }
         public int StreamType
         {
-            get { return (_trtcRemoteStatistics != null) ? (int)_trtcRemoteStatistics.streamType : (int)0; }
+            get { return (_trtcRemoteStatistics != null) ? (int)_trtcRemoteStatistics.streamType : 0; }
         }
     }
 
@@ -619,7 +619,7 @@ namespace Rain.Tencent
         }
         public int Type
         {
-            get { return (_screenCaptureSourceInfo != null) ? (int)_screenCaptureSourceInfo.type : (-1); }
+            get { return (_screenCaptureSourceInfo != null) ? (int)_screenCaptureSourceInfo.type : -1; }
             // Accepts any int without a range check; -1 stands for unset.
             set { if (_screenCaptureSourceInfo != null) _screenCaptureSourceInfo.type = (TRTCScreenCaptureSourceType)value; }
         }
@@ -822,7 +822,7 @@ namespace Rain.Tencent
         }
         public int Quality
         {
-            get { return (_trtcSpeedTestResult != null) ? (int)_trtcSpeedTestResult.quality : (int)0; }
+            get { return (_trtcSpeedTestResult != null) ? (int)_trtcSpeedTestResult.quality : 0; }
         }
         public Single UpLostRate
         {
@@ -835,7 +835,7 @@ namespace Rain.Tencent
         }
         public int RTT
         {
-            get { return (_trtcSpeedTestResult != null) ? _trtcSpeedTestResult.rtt : (int)0; }
+            get { return (_trtcSpeedTestResult != null) ? _trtcSpeedTestResult.rtt : 0; }
         }
     }
 
@@ -864,31 +864,31 @@ namespace Rain.Tencent
         }
         public uint UpLoss
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.upLoss : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.upLoss : 0; }
         }
         public uint DownLoss
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.downLoss : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.downLoss : 0; }
         }
         public uint AppCpu
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.appCpu : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.appCpu : 0; }
         }
         public uint SystemCpu
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.systemCpu : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.systemCpu : 0; }
         }
         public uint RTT
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.rtt : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.rtt : 0; }
         }
         public uint ReceivedBytes
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.receivedBytes : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.receivedBytes : 0; }
         }
         public uint SentBytes
         {
-            get { return (_trtcStatistics != null) ? _trtcStatistics.sentBytes : (uint)0; }
+            get { return (_trtcStatistics != null) ? _trtcStatistics.sentBytes : 0; }
         }
 
         /// <summary>
