@@ -265,9 +265,9 @@ namespace Rain.Tencent
             _trtcMixUser.userId = null;
             _trtcMixUser.roomId = null;
             _trtcMixUser.rect = new RECT();
-            _trtcMixUser.zOrder = 0x00000001;
+            _trtcMixUser.zOrder = 1;
             _trtcMixUser.pureAudio = false;
-            _trtcMixUser.streamType = TRTCVideoStreamType.TRTCVideoStreamTypeBig;//0x00000000
+            _trtcMixUser.streamType = TRTCVideoStreamType.TRTCVideoStreamTypeBig;
         }
         public void Dispose()
         {
@@ -327,7 +327,7 @@ namespace Rain.Tencent
         public int ZOrder
         {
             // The fallback of 1 matches the constructor default rather than zero.
-            get { return (_trtcMixUser != null) ? _trtcMixUser.zOrder : 0x00000001; }
+            get { return (_trtcMixUser != null) ? _trtcMixUser.zOrder : 1; }
             set { if (_trtcMixUser != null) _trtcMixUser.zOrder = value; }
         }
         public bool PureAudio
@@ -395,9 +395,9 @@ namespace Rain.Tencent
         }
         public int Role
         {
-            // After Dispose this returns the fixed raw value 0x00000014, while the other numeric
-            // fields fall back to 0.
-            get { return (_trtcParams != null) ? (int)_trtcParams.role : 0x00000014; }
+            // After Dispose this returns the anchor role, the constructor default, while the other
+            // numeric fields fall back to 0.
+            get { return (_trtcParams != null) ? (int)_trtcParams.role : (int)TRTCRoleType.TRTCRoleAnchor; }
             set { if (_trtcParams != null) _trtcParams.role = (TRTCRoleType)value; }
         }
         public string StreamId
