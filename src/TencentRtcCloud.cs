@@ -4,7 +4,6 @@ namespace Rain.Tencent
 {
     using System;
     using ManageLiteAV;
-    using System.IO;
 
     /// <summary>
     /// Adapts the SDK's ITRTCCloudCallback interface to .NET events, converting SDK enums to int
@@ -791,8 +790,8 @@ namespace Rain.Tencent
                 );
             }
             // Copied out of the wrapper so it can go by ref to the SDK.
-            TRTCScreenCaptureProperty capProprty = property.Instance;
-            _trtcCloud.selectScreenCaptureTarget(ref sourceInfo, ref rect, ref capProprty);
+            TRTCScreenCaptureProperty captureProperty = property.Instance;
+            _trtcCloud.selectScreenCaptureTarget(ref sourceInfo, ref rect, ref captureProperty);
         }
         public void SetSubStreamMixVolume(uint volume)
         {
@@ -838,9 +837,7 @@ namespace Rain.Tencent
             }
             SIZE thumb = thumbSize.Instance;
             SIZE icon = iconSize.Instance;
-            TRTCScreenCaptureSourceList instance = _trtcCloud.getScreenCaptureSources(ref thumb, ref icon);
-            
-            return new TencentRTCScreenCaptureSourceList(instance);
+            return new TencentRTCScreenCaptureSourceList(_trtcCloud.getScreenCaptureSources(ref thumb, ref icon));
         }
         public void StartPublishCDNStream(uint appId, uint bizId, string url)
         {
